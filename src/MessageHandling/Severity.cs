@@ -1,0 +1,16 @@
+namespace torneTec.Veos.Libraries.VeosCore.MessageHandling
+{
+    /// <summary>
+    /// Message severity levels.
+    /// </summary>
+    public enum Severity
+    {
+        Trace,
+        Info,
+        Warning,
+        Error,
+        SevereError,
+        SystemError,
+        Question
+    }
+}

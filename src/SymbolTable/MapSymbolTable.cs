@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Xml;
+using torneTec.Veos.Libraries.VeosCore.Exceptions;
+using torneTec.Veos.Libraries.VeosCore.MessageHandling;
+using torneTec.Veos.Libraries.VeosCore.Messages;
+using torneTec.Veos.Libraries.VeosCore.Properties;
+
+namespace torneTec.Veos.Libraries.VeosCore.SymbolTable
+{
+    /// <summary>
+    /// Represents a symbol table of a file of type symboltable*.xml.
+    /// </summary>
+    public class MapSymbolTable : SymbolTableBase
+    {
+        /// <summary>
+        /// Creates a new instance of <see cref="MapSymbolTable"/>.
+        /// </summary>
+        public MapSymbolTable()
+        {
+           Symbols = new Dictionary<string, ulong>();
+        }
+
+        /// <summary>
+        /// Creates a new instance of <see cref="MapSymbolTable"/>.
+        /// </summary>
+        /// <param name="dataDictionary">The Osek Symbols.</param>
+        public MapSymbolTable(IReadOnlyDictionary<string, ulong> dataDictionary)
+        {
+           Symbols = dataDictionary;
+        }
+
+        /// <summary>
+        /// Imports a symbol table xml file based on a V-ECU configuration. Does not use unit inside xml
+        /// file. Value must match with model.
+        /// </summary>
+        /// <param name="symbolTableFile">Filepath to the configuration file.</param>
+        /// <param name="treatDoubleDefineCodeSymbolAsWarning">
+        /// By default, two defined code symbols will be just skipped and a warning will be printed (otherwise the import will fail).
+        /// For now, this parameter was included for backwards compatibility, but it will have no effect at any other point.
+        /// </param>
+        internal virtual void ImportSymbolTableFile(string symbolTableFile, bool treatDoubleDefineCodeSymbolAsWarning = true)
+        {
+            var symbolTable = new Dictionary<string, ulong>();
+            var document = new XmlDocument();
+            document.Load(symbolTableFile);
+
+            // Each child of the root must have the name as its first child and the address as its
+            // second. Comments or whitespace nodes would shift these indexes.
+            for (int i = 0; i < document.DocumentElement.ChildNodes.Count; i++)
+            {
+                XmlNode symbol = document.DocumentElement.ChildNodes[i];
+                string name = symbol.ChildNodes[0].InnerText;
+
+                // Go on with parsing the address.
+                string stringValue = symbol.ChildNodes[1].InnerText.Replace("0x",string.Empty);
+                // Unlike the data dictionary format, full 64-bit addresses are accepted.
+                if (!ulong.TryParse(stringValue, NumberStyles.HexNumber, CultureInfo.InvariantCulture ,out ulong uIntValue))
+                {
+                    VeosMessageForwarder.Default.Submit(new SymbolTableFormatMismatchMessage(symbolTableFile));
+                    throw new SymbolTableImportFailedException(string.Format(Resources.WrongAddressFormat, name));
+                }
+                // A duplicate name throws ArgumentException from Add. Here the duplicate flag is
+                // not used.
+                symbolTable.Add(name, uIntValue);
+            }
+
+            Symbols = symbolTable;
+        }
+
+        /// <inheritdoc />
+        public override bool SaveSymbolTable(string symbolTableFile)
+        {
+            var document = new XmlDocument();
+            XmlDeclaration dec1 = document.CreateXmlDeclaration("1.0", "UTF-8", null);
+            // The document is still empty, so root is null and InsertBefore just appends the
+            // declaration as the first node.
+            XmlElement root = document.DocumentElement;
+            document.InsertBefore(dec1, root);
+
+            XmlElement node = document.CreateElement(string.Empty, "SymbolTable", string.Empty);
+            document.AppendChild(node);
+
+            //check if symbol table is empty before deleting the old file
+            if (Symbols == null || Symbols.Count == 0)
+            {
+                // With no symbols, an empty SymbolTable file overwrites any existing file, and
+                // false is returned.
+                document.Save(symbolTableFile);
+                return false;
+            }
+
+            // Delete the old one before creating the new.
+            if (File.Exists(symbolTableFile))
+            {
+                // Clears a read-only attribute so that Delete does not fail on such files.
+                File.SetAttributes(symbolTableFile, FileAttributes.Normal);
+                File.Delete(symbolTableFile);
+            }
+
+            // Iterate over all symbols.
+            foreach (var variable in Symbols)
+            {
+                // <Symbol>
+                XmlElement symbolElement = document.CreateElement(string.Empty, "Symbol", string.Empty);
+
+                // <Name>
+                XmlElement nameElement = document.CreateElement(string.Empty, "Name", string.Empty);
+                nameElement.AppendChild(document.CreateTextNode(variable.Key));
+
+                // <Address>
+                XmlElement addressElement = document.CreateElement(string.Empty, "Address", string.Empty);
+                // Written as lowercase hex without the 0x prefix. The import accepts this because
+                // the prefix is optional there.
+                string hexString = variable.Value.ToString("x");
+                addressElement.AppendChild(document.CreateTextNode(hexString));
+
+                // insert to current root.
+                symbolElement.AppendChild(nameElement);
+                symbolElement.AppendChild(addressElement);
+                node.AppendChild(symbolElement);
+            }
+
+            document.Save(symbolTableFile);
+            return true;
+        }
+    }
+}
