@@ -15,7 +15,7 @@ namespace torneTec.Veos.Libraries.VeosCore.AbstractDataTypes
         /// <summary>
         /// CTOR
         /// </summary>
-        public Graph() : this(null)
+        public Graph() : this((IEqualityComparer<T>)null)
         {
         }
 
@@ -88,9 +88,6 @@ namespace torneTec.Veos.Libraries.VeosCore.AbstractDataTypes
             {
                 this.Adjacences[item].Clear();
             }
-            // This also removes every vertex, not just the edges, so afterwards the graph is
-            // completely empty.
-            this.Adjacences.Clear();
         }
 
         /// <inheritdoc />

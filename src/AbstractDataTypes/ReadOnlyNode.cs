@@ -36,6 +36,15 @@ namespace torneTec.Veos.Libraries.VeosCore.AbstractDataTypes
         }
 
         /// <summary>
+        /// Constructs a ReadOnlyNode instance as a deep copy of the given node and all its child nodes.
+        /// </summary>
+        /// <param name="node">The node to be copied.</param>
+        public ReadOnlyNode(IReadOnlyNode<T> node)
+            : this(node.Data, null, node.ChildNodes.Select(child => new ReadOnlyNode<T>(child)))
+        {
+        }
+
+        /// <summary>
         /// Constructs a ReadOnlyNode instance containing the given child nodes.
         /// </summary>
         /// <remarks>

@@ -59,10 +59,7 @@ namespace torneTec.Veos.Libraries.VeosCore.FileSystem
         /// </remarks>
         public static IDirectoryAccess GetDirectoryAccess(string fullPath)
         {
-            // The returned access object points at the parent of fullPath, because
-            // GetDirectoryAccessObject maps to the parent; a new instance for fullPath is used
-            // only when there is no parent, such as a drive root.
-            return GetDirectoryAccessObject(new DirectoryInfo(fullPath)) ?? new DirectoryAccess(fullPath);
+            return new DirectoryAccess(fullPath);
         }
 
         /// <inheritdoc/>

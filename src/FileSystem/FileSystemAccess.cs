@@ -56,8 +56,8 @@ namespace torneTec.Veos.Libraries.VeosCore.FileSystem
 
                 if (path != null)
                 {
-                    // GetDirectoryAccess is handed the parent path, so the resulting access object
-                    // points at the grandparent, not the parent.
+                    // GetDirectoryAccess is handed the parent path and returns an access object
+                    // for that path.
                     parent = DirectoryAccess.GetDirectoryAccess(path) ?? new DirectoryAccess(path);
                 }
             }

@@ -47,8 +47,8 @@ namespace torneTec.Veos.Libraries.VeosCore.MessageHandling
         return string.Empty;
       }
 
-      // If the modules are known but the code is not, messageText is null, and null is returned
-      // rather than the not-found text.
+      // If the modules are known but the code is not, messageText is null, and the not-found
+      // text is returned as for an unknown module.
       if (messages.TryGetValue(message.MainModuleNumber, out var mainModule) && mainModule.TryGetValue(message.SubModuleNumber, out var subModule))
       {
         if (subModule.TryGetValue(message.MessageCode, out var messageText))
@@ -65,7 +65,7 @@ namespace torneTec.Veos.Libraries.VeosCore.MessageHandling
           }
         }
 
-        return messageText;
+        return messageText ?? Resources.MessageTextNotFound;
       }
 
       return Resources.MessageTextNotFound;

@@ -111,12 +111,12 @@ namespace torneTec.Veos.Libraries.VeosCore.MessageHandling
     {
       get
       {
-        // Error, Fatal and Critical count as errors; every other severity does not.
+        // Error, SevereError and SystemError count as errors; every other severity does not.
         switch (Severity)
         {
           case Severity.Error:
-          case Severity.Fatal:
-          case Severity.Critical:
+          case Severity.SevereError:
+          case Severity.SystemError:
             return true;
 
           default:

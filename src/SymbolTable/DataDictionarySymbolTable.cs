@@ -36,10 +36,10 @@ namespace torneTec.Veos.Libraries.VeosCore.SymbolTable
             var document = new XmlDocument();
             document.Load(symbolTableFile);
 
-            // SelectNodes returns an empty list, not null, when nothing matches. A file with the
-            // wrong layout therefore imports as an empty table instead of failing here.
+            // SelectNodes returns an empty list, not null, when nothing matches, so a file with the
+            // wrong layout is caught by the count.
             XmlNodeList names = document.SelectNodes("//ddObj/SymbolsObj/ModulenameObj/SymbolnameObj/@name");
-            if (names == null)
+            if (names.Count == 0)
             {
                 VeosMessageForwarder.Default.Submit(new SymbolTableFormatMismatchMessage(symbolTableFile));
                 throw new SymbolTableImportFailedException(Resources.SymbolTableFormatMismatch);

@@ -15,7 +15,7 @@ namespace torneTec.Veos.Libraries.VeosCore.Tools
     {
         private bool isProcessing;
         private string currentAction;
-        private bool isEnabled;
+        private bool isEnabled = true;
         private readonly CountdownTimer commandStartedTimer;
         private readonly CountdownTimer commandNotProcessingTimer;
         private readonly object lockCommandTimers = new object();

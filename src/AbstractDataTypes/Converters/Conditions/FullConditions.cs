@@ -42,7 +42,7 @@ namespace torneTec.Veos.Libraries.VeosCore.AbstractDataTypes.Converters.Conditio
             // This extra arborescence check is what separates these conditions from
             // SimpleConditions.
             return result 
-                ? result && IsArborescenceRootOfGraph(graph).Invoke(vertex) 
+                ? result && graph.IsArborescenceRootOfGraph().Invoke(vertex) 
                 : result;
         }
 
@@ -77,7 +77,7 @@ namespace torneTec.Veos.Libraries.VeosCore.AbstractDataTypes.Converters.Conditio
             // Requires the tree to hold exactly the graph's vertex set, so unreachable vertices
             // fail the conversion.
             return result 
-                ? result && IsEquivalentToVertexSet(graph.Vertices).Invoke(tree) 
+                ? result && graph.Vertices.IsEquivalentToVertexSet().Invoke(tree) 
                 : result;
         }
     }

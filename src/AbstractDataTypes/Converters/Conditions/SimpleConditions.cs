@@ -59,7 +59,7 @@ namespace torneTec.Veos.Libraries.VeosCore.AbstractDataTypes.Converters.Conditio
             result = result ? result && this.FulfillsConditions(tree) : result;
 
             // Unreachable graph vertices make the tree differ from the vertex set and fail here.
-            return result ? result && IsEquivalentToVertexSet(graph.Vertices).Invoke(tree) : result;
+            return result ? result && graph.Vertices.IsEquivalentToVertexSet().Invoke(tree) : result;
         }
     }
 }
