@@ -64,9 +64,17 @@ namespace torneTec.Veos.Libraries.VeosCore.AbstractDataTypes
         public bool RemoveVertex(T vertexData)
         {
             var vertexToRemove = this.FindVertexForData(vertexData);
-            // This removes only the outgoing edges. Edges from other vertices pointing to this one
-            // stay in their adjacency sets.
-            return vertexToRemove != null && this.Adjacences.Remove(vertexToRemove);
+            if (vertexToRemove == null || !this.Adjacences.Remove(vertexToRemove))
+            {
+                return false;
+            }
+
+            // Edges from other vertices pointing to this one are removed as well.
+            foreach (var adjacentVertices in this.Adjacences.Values)
+            {
+                adjacentVertices.Remove(vertexToRemove);
+            }
+            return true;
         }
 
         /// <inheritdoc />

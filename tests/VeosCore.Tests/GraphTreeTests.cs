@@ -45,6 +45,13 @@ namespace torneTec.Veos.Libraries.VeosCore.Tests
             Assert.False(graph.RemoveVertex("B"));
             Assert.False(graph.ContainsVertex("B"));
 
+            graph.AddEdge("B", "A");
+            graph.AddEdge("C", "B");
+            Assert.True(graph.RemoveVertex("B"));
+            graph.AddVertex("B");
+            Assert.False(graph.AreVerticesConnected("C", "B"));
+            Assert.True(graph.AreVerticesConnected("A", "C"));
+
             graph.ClearVertices();
             Assert.Empty(graph.Vertices);
         }
