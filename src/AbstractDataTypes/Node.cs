@@ -127,7 +127,7 @@ namespace torneTec.Veos.Libraries.VeosCore.AbstractDataTypes
         /// <inheritdoc />
         public override string ToString()
         {
-            return Data.ToString();
+            return Data?.ToString() ?? string.Empty;
         }
     }
 }

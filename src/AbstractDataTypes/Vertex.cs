@@ -29,8 +29,8 @@ namespace torneTec.Veos.Libraries.VeosCore.AbstractDataTypes
         /// <inheritdoc />
         public override string ToString()
         {
-            // A null Data throws NullReferenceException here.
-            return Data.ToString();
+            // A null Data gives an empty string.
+            return Data?.ToString() ?? string.Empty;
         }
     }
 }

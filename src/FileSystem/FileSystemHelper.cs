@@ -14,12 +14,14 @@ namespace torneTec.Veos.Libraries.VeosCore.FileSystem
     public static class FileSystemHelper
     {
         /// <summary>
-        /// Specific ASCII characters which are not allowed in filesystem element names.
+        /// Specific ASCII characters which are not allowed in filesystem element names, the control
+        /// characters among them.
         /// </summary>
         private static readonly char[] InvalidASCIIChars = 
+            new[]
             {
-                '\"', ',', '\\', '/', ':', ';', '=', '[', ']', '.' 
-            };
+                '\"', ',', '\\', '/', ':', ';', '=', '[', ']', '.', '*', '?', '|', '<', '>'
+            }.Concat(Enumerable.Range(0, 32).Select(c => (char)c)).ToArray();
 
         /// <summary>
         /// List containing all invalid filesystem element name characters.
@@ -218,8 +220,7 @@ namespace torneTec.Veos.Libraries.VeosCore.FileSystem
                     continue;
                 }
 
-                // Control characters and spaces are kept here, unlike in
-                // ConvertToValidFileSystemIdentifier.
+                // Spaces are kept here, unlike in ConvertToValidFileSystemIdentifier.
                 if (FileSystemHelper.InvalidASCIIChars.Contains(chartToCheck))
                 {
                     result = result.Remove(currentCharNumber, 1);

@@ -130,6 +130,8 @@ namespace torneTec.Veos.Libraries.VeosCore.Logging
                 this.logEntryDateTimeFormat = LogIsoDateTimeFormat;
                 this.FilePath = filePath;
                 this.append = append;
+                // A file opened by an earlier Start is closed first, so its handle is not left open.
+                this.InternalStop();
                 // The file must be open before the banner entries below are written, otherwise
                 // WriteLogEntry would only reach the console.
                 this.InternalStart();
@@ -439,17 +441,17 @@ namespace torneTec.Veos.Libraries.VeosCore.Logging
                 }
 
                 // If the move fails, its exception is swallowed and InternalStart reopens the same
-                // path. When appending, the old content stays and the size stays over the limit,
-                // so the next write tries the rollover again.
+                // path for appending, so the old content stays. The size stays over the limit, so
+                // the next write tries the rollover again.
                 File.Move(this.FilePath, newFilePath);
             }
             catch (Exception)
             {
-                // ignored
+                this.append = true;
             }
 
-            // This reopens with the original append flag. The size is read back from the file, so
-            // it is zero after a successful move.
+            // This reopens with the append flag. The size is read back from the file, so it is
+            // zero after a successful move.
             this.InternalStart();
         }
 

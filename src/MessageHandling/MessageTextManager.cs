@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Xml;
 using torneTec.Veos.Libraries.VeosCore.Properties;
 
@@ -58,9 +59,8 @@ namespace torneTec.Veos.Libraries.VeosCore.MessageHandling
           var count = 1;
           foreach (var parameter in message.Parameters)
           {
-            // Plain Replace also matches the first part of "%10", so with ten or more parameters
-            // %1 would corrupt %10.
-            messageText = messageText.Replace("%" + count.ToString(CultureInfo.InvariantCulture), string.Format(CultureInfo.InvariantCulture, "{0}", parameter.Value));
+            // A placeholder followed by a digit is left alone, so %1 does not corrupt %10.
+            messageText = Regex.Replace(messageText, "%" + count.ToString(CultureInfo.InvariantCulture) + "(?![0-9])", match => string.Format(CultureInfo.InvariantCulture, "{0}", parameter.Value));
             count++;
           }
         }

@@ -185,13 +185,14 @@ namespace torneTec.Veos.Libraries.VeosCore.MessageHandling
     /// <param name="context">Context that is to be restored.</param>
     public void RestoreMessageContext(IVeosMessageForwarderContext context)
     {
-      if (context == null || false == CheckMessagesContainedInContext(context))
-      {
-        return;
-      }
-
       lock (SyncRoot)
       {
+        // The check runs under the lock, so no other thread changes the stack while it is read.
+        if (context == null || false == CheckMessagesContainedInContext(context))
+        {
+          return;
+        }
+
         // The depth saved with the context counts the current node as well as the stack. For
         // example, a stack of 3 with a saved level of 2 gives count 1, and the loop removes two
         // levels.

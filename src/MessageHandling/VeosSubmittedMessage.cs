@@ -71,8 +71,9 @@ namespace torneTec.Veos.Libraries.VeosCore.MessageHandling
     /// <inheritdoc />
     public IList<IVeosMessageParameter> Parameters => adaptedMessage.Parameters;
 
+    // A context-close entry has no message and counts as information.
     /// <inheritdoc />
-    public Severity Severity => adaptedMessage.Severity;
+    public Severity Severity => adaptedMessage?.Severity ?? Severity.Info;
 
     #endregion IVeosBaseMessageIF
 
@@ -137,10 +138,10 @@ namespace torneTec.Veos.Libraries.VeosCore.MessageHandling
     #endregion IVeosSubmittedMessageIF
 
     /// <summary>Override for Equals method</summary>
-    public override bool Equals(object obj) => null != obj && (obj == this || adaptedMessage == obj || adaptedMessage.Equals(obj));
+    public override bool Equals(object obj) => null != obj && (obj == this || adaptedMessage == obj || true == adaptedMessage?.Equals(obj));
 
     /// <summary>Override for GetHashCode method</summary>
-    public override int GetHashCode() => base.GetHashCode() | adaptedMessage.GetHashCode();
+    public override int GetHashCode() => adaptedMessage?.GetHashCode() ?? base.GetHashCode();
 
     /// <summary>Adds a child message</summary>
     /// <param name="message">Child message that is to be added.</param>

@@ -64,8 +64,8 @@ namespace torneTec.Veos.Libraries.VeosCore.SymbolTable
                     throw new SymbolTableImportFailedException(string.Format(Resources.CouldNotFindAddress, codeObjName));
                 }
 
-                // Only a lowercase 0x prefix is stripped. A value such as "0X10" fails to parse.
-                string stringValue = nameProperty.InnerText.Replace("0x", string.Empty);
+                // The 0x prefix is stripped in either case, so "0X10" parses as well.
+                string stringValue = nameProperty.InnerText.Replace("0x", string.Empty).Replace("0X", string.Empty);
                 // Addresses are parsed as 32-bit, so a value above FFFFFFFF fails the import even
                 // though the table stores ulong.
                 if (!uint.TryParse(stringValue, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint uintValue))

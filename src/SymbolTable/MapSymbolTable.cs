@@ -44,27 +44,49 @@ namespace torneTec.Veos.Libraries.VeosCore.SymbolTable
         internal virtual void ImportSymbolTableFile(string symbolTableFile, bool treatDoubleDefineCodeSymbolAsWarning = true)
         {
             var symbolTable = new Dictionary<string, ulong>();
+            var doubledSymbols = new HashSet<string>();
             var document = new XmlDocument();
-            document.Load(symbolTableFile);
+            using (var reader = XmlReader.Create(symbolTableFile, new XmlReaderSettings { IgnoreComments = true, DtdProcessing = DtdProcessing.Parse }))
+            {
+                document.Load(reader);
+            }
 
             // Each child of the root must have the name as its first child and the address as its
-            // second. Comments or whitespace nodes would shift these indexes.
+            // second. Comments are skipped while loading and whitespace nodes are not kept, so they
+            // do not shift these indexes.
             for (int i = 0; i < document.DocumentElement.ChildNodes.Count; i++)
             {
                 XmlNode symbol = document.DocumentElement.ChildNodes[i];
                 string name = symbol.ChildNodes[0].InnerText;
 
                 // Go on with parsing the address.
-                string stringValue = symbol.ChildNodes[1].InnerText.Replace("0x",string.Empty);
+                string stringValue = symbol.ChildNodes[1].InnerText.Replace("0x",string.Empty).Replace("0X", string.Empty);
                 // Unlike the data dictionary format, full 64-bit addresses are accepted.
                 if (!ulong.TryParse(stringValue, NumberStyles.HexNumber, CultureInfo.InvariantCulture ,out ulong uIntValue))
                 {
                     VeosMessageForwarder.Default.Submit(new SymbolTableFormatMismatchMessage(symbolTableFile));
                     throw new SymbolTableImportFailedException(string.Format(Resources.WrongAddressFormat, name));
                 }
-                // A duplicate name throws ArgumentException from Add. Here the duplicate flag is
-                // not used.
+                // By default a duplicate name is skipped here and dropped with a warning after the
+                // loop, as in the data dictionary format; otherwise Add throws ArgumentException.
+                if (treatDoubleDefineCodeSymbolAsWarning && symbolTable.ContainsKey(name))
+                {
+                    doubledSymbols.Add(name);
+                    continue;
+                }
+
                 symbolTable.Add(name, uIntValue);
+            }
+
+            if (doubledSymbols.Count > 0)
+            {
+                VeosMessageForwarder.Default.Submit(new DoubleDefinedSymbolsFoundMessage(symbolTableFile));
+            }
+
+            foreach (var symbol in doubledSymbols)
+            {
+                VeosMessageForwarder.Default.Submit(new DroppedDoubleDefinedSymbolMessage(symbol));
+                symbolTable.Remove(symbol);
             }
 
             Symbols = symbolTable;
@@ -86,9 +108,13 @@ namespace torneTec.Veos.Libraries.VeosCore.SymbolTable
             //check if symbol table is empty before deleting the old file
             if (Symbols == null || Symbols.Count == 0)
             {
-                // With no symbols, an empty SymbolTable file overwrites any existing file, and
-                // false is returned.
-                document.Save(symbolTableFile);
+                // With no symbols, an empty SymbolTable file is written only where no file exists
+                // yet, so an existing file is kept, and false is returned.
+                if (!File.Exists(symbolTableFile))
+                {
+                    document.Save(symbolTableFile);
+                }
+
                 return false;
             }
 

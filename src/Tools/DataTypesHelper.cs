@@ -15,7 +15,8 @@ namespace torneTec.Veos.Libraries.VeosCore.Tools
         /// <remarks>
         /// Solves the problem that (double-equals), due to rounding errors during calculation of two values, returns false
         /// -- even if they (obviously) should be equal.
-        /// Two finite values are treated as equal if their difference is not greater than 1e-16.
+        /// Two finite values are treated as equal if their difference is not greater than 1e-16 or, for larger
+        /// values, than one machine epsilon (2^-52) relative to the smaller magnitude.
         /// Infinities of the same sign are equal.
         /// <para><b>Attention: for NaN and NaN this method returns true, while the "default" ("classic")
         /// == would return false</b></para>
@@ -46,10 +47,10 @@ namespace torneTec.Veos.Libraries.VeosCore.Tools
                 return false;
             }
 
-            // The tolerance is absolute, not relative, and it is below one ulp for values above
-            // about 1, so in that range this amounts to exact equality. For example, 1.0 and 1.0 +
-            // 2.2e-16 are unequal.
-            return (Math.Abs(value1 - value2) <= 1e-16);
+            // The tolerance grows with the values, so values above 1 that differ by a rounding error
+            // are equal as well. For example, 1.1 + 2.2 and 3.3 are equal. The smaller magnitude keeps
+            // an infinity from widening the tolerance against a finite value.
+            return (Math.Abs(value1 - value2) <= Math.Max(1e-16, Math.Pow(2, -52) * Math.Min(Math.Abs(value1), Math.Abs(value2))));
         }
     }
 }

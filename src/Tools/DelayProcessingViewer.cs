@@ -198,8 +198,13 @@ namespace torneTec.Veos.Libraries.VeosCore.Tools
         {
             if (disposing)
             {
-                commandNotProcessingTimer.Dispose();
-                commandStartedTimer.Dispose();
+                // The lock waits for a running timer callback, and a callback queued behind it finds
+                // its disposed timer no longer enabled.
+                lock (lockCommandTimers)
+                {
+                    commandNotProcessingTimer.Dispose();
+                    commandStartedTimer.Dispose();
+                }
             }
         }
 
@@ -280,6 +285,7 @@ namespace torneTec.Veos.Libraries.VeosCore.Tools
 
             public void Dispose()
             {
+                isTimerRunning = false;
                 timer.Dispose();
             }
 

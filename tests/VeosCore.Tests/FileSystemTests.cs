@@ -128,12 +128,14 @@ namespace torneTec.Veos.Libraries.VeosCore.Tests
             Assert.True(FileSystemHelper.IsValidASCIIFileSystemIdentifier("name_1"));
             Assert.False(FileSystemHelper.IsValidASCIIFileSystemIdentifier("a.b"));
             Assert.False(FileSystemHelper.IsValidASCIIFileSystemIdentifier("\u00e4"));
+            Assert.False(FileSystemHelper.IsValidASCIIFileSystemIdentifier("a*b"));
 
             Assert.Equal("ab c", FileSystemHelper.ConvertToValidFileSystemIdentifier("a/:b c", "default", true));
             Assert.Equal("abc", FileSystemHelper.ConvertToValidFileSystemIdentifier("a/:b c", "default", false));
             Assert.Equal("default", FileSystemHelper.ConvertToValidFileSystemIdentifier("/ :", "default", false));
             Assert.Equal("default", FileSystemHelper.ConvertToValidFileSystemIdentifier(null, "default", false));
             Assert.Equal("ab c", FileSystemHelper.ConvertToValidASCIIFileSystemIdentifier("\u00e4a.b; c", "default"));
+            Assert.Equal("ab", FileSystemHelper.ConvertToValidASCIIFileSystemIdentifier("a<|?\tb", "default"));
             Assert.Equal("default", FileSystemHelper.ConvertToValidASCIIFileSystemIdentifier("\u00e4.", "default"));
 
             Assert.Throws<ArgumentException>(() => FileSystemHelper.ConvertToValidFileSystemIdentifier("name", "bad/default", false));

@@ -90,6 +90,25 @@ namespace torneTec.Veos.Libraries.VeosCore.Tests
         }
 
         [Fact]
+        public void FailedRolloverKeepsTheLog()
+        {
+            using (var folder = new TempFolder())
+            {
+                var path = folder.File("run.log");
+                Directory.CreateDirectory(folder.File("run_old.log"));
+                using (var log = new LogFile(200))
+                {
+                    log.Start(path, false);
+                    log.Info("last entry");
+                    log.Stop();
+                }
+
+                Assert.Contains("Logging started.", File.ReadAllText(path));
+                Assert.Contains("last entry", File.ReadAllText(path));
+            }
+        }
+
+        [Fact]
         public void CallsAfterDisposeThrow()
         {
             var log = new LogFile();

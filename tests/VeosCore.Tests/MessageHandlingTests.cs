@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using torneTec.Veos.Libraries.VeosCore.MessageHandling;
@@ -109,7 +110,8 @@ namespace torneTec.Veos.Libraries.VeosCore.Tests
         [Fact]
         public void SubmittedMessageGetsDefaultTextAndKeepsFormerTexts()
         {
-            var message = new VeosSubmittedMessage(new VeosCoreWarningMessage("w"), null, VeosMessageType.SubmitMessage, null);
+            var warning = new VeosCoreWarningMessage("w");
+            var message = new VeosSubmittedMessage(warning, null, VeosMessageType.SubmitMessage, null);
             var closing = new VeosSubmittedMessage(null, null, VeosMessageType.RemoveContext, null);
 
             var defaultText = message.MessageText;
@@ -119,6 +121,9 @@ namespace torneTec.Veos.Libraries.VeosCore.Tests
             Assert.Equal("new", message.MessageText);
             Assert.Equal(new[] { defaultText }, message.RecentMessageTexts);
             Assert.Equal("<Context restored>", closing.MessageText);
+            Assert.False(closing.HasErrors || closing.HasWarnings);
+            Assert.False(closing.Equals(message));
+            Assert.Contains(warning, new HashSet<object> { message });
             Assert.True(new VeosSubmittedMessage(new VeosBaseMessage { Severity = Severity.SevereError }, "x", VeosMessageType.SubmitMessage, null).IsErrorMessage);
         }
 

@@ -44,13 +44,17 @@ namespace torneTec.Veos.Libraries.VeosCore.Tests
             }
         }
 
-        [Fact]
-        public void DoubleDefinedNameIsDroppedWithMessagesFiveAndSix()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void DoubleDefinedNameIsDroppedWithMessagesFiveAndSix(bool mapLayout)
         {
             using (var folder = new TempFolder())
             using (var recorder = new MessageRecorder())
             {
-                var path = folder.File("dd.xml", DataDictionaryFile(("x", "1"), ("dup", "2"), ("dup", "3")));
+                var path = mapLayout
+                    ? folder.File("symboltable.xml", "<SymbolTable><Symbol><Name>x</Name><Address>1</Address></Symbol><Symbol><Name>dup</Name><Address>2</Address></Symbol><Symbol><Name>dup</Name><Address>3</Address></Symbol></SymbolTable>")
+                    : folder.File("dd.xml", DataDictionaryFile(("x", "1"), ("dup", "2"), ("dup", "3")));
 
                 var table = SymbolTableFactory.GetSymbolTable(path);
 
@@ -108,6 +112,10 @@ namespace torneTec.Veos.Libraries.VeosCore.Tests
             using (var folder = new TempFolder())
             {
                 Assert.False(new MapSymbolTable().SaveSymbolTable(folder.File("empty.xml")));
+
+                var existing = folder.File("existing.xml", MapFile);
+                Assert.False(new MapSymbolTable().SaveSymbolTable(existing));
+                Assert.Equal(MapFile, File.ReadAllText(existing));
             }
         }
     }

@@ -21,6 +21,7 @@ namespace torneTec.Veos.Libraries.VeosCore.Tests
             Assert.False(DataTypesHelper.DoublesEqual(double.NaN, 1.0));
             Assert.True(DataTypesHelper.DoublesEqual(0.1 + 0.2 - 0.3, 5e-17));
             Assert.False(DataTypesHelper.DoublesEqual(1.0, 1.5));
+            Assert.True(DataTypesHelper.DoublesEqual(1.1 + 2.2, 3.3));
         }
 
         [Fact]
@@ -99,6 +100,33 @@ namespace torneTec.Veos.Libraries.VeosCore.Tests
                 Assert.True(changed.WaitOne(Generous));
                 Assert.True(viewer.IsProcessing);
                 Assert.Equal(string.Empty, viewer.CurrentAction);
+            }
+        }
+
+        [Fact]
+        public void DisposedViewerDropsAnEndThatIsAlreadyDue()
+        {
+            var viewer = new DelayProcessingViewer(0);
+            var changes = 0;
+            using (var disposed = new ManualResetEventSlim())
+            {
+                viewer.IsProcessingChanged += (sender, e) =>
+                {
+                    if (Interlocked.Increment(ref changes) == 1)
+                    {
+                        // The end falls due while this handler still holds the viewer.
+                        viewer.End();
+                        Thread.Sleep(1000);
+                        viewer.Dispose();
+                        disposed.Set();
+                    }
+                };
+
+                viewer.Begin("Load");
+                Assert.True(disposed.Wait(Generous));
+                Thread.Sleep(200);
+
+                Assert.Equal(1, changes);
             }
         }
 
