@@ -16,9 +16,9 @@ namespace torneTec.Veos.Libraries.VeosCore.Messages
     {
       // Code 5 is a warning; the single dropped symbols are reported separately with code 6 as
       // trace entries.
-      ModuleName = "VeosCore";
-      MainModuleNumber = 99;
-      SubModuleNumber = 1530;
+      ModuleName = Constants.ModuleName;
+      MainModuleNumber = Constants.MainModuleNumber;
+      SubModuleNumber = Constants.SubModuleNumber;
       MessageCode = 5;
       DialogFormat = DialogFormat.LogView;
 
@@ -40,9 +40,9 @@ namespace torneTec.Veos.Libraries.VeosCore.Messages
       : base(Severity.Trace)
     {
       // Trace severity with LogFile format keeps one entry per dropped symbol out of the log view.
-      ModuleName = "VeosCore";
-      MainModuleNumber = 99;
-      SubModuleNumber = 1530;
+      ModuleName = Constants.ModuleName;
+      MainModuleNumber = Constants.MainModuleNumber;
+      SubModuleNumber = Constants.SubModuleNumber;
       MessageCode = 6;
       DialogFormat = DialogFormat.LogFile;
 

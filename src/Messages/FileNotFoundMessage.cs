@@ -16,9 +16,9 @@ namespace torneTec.Veos.Libraries.VeosCore.Messages
     {
       // Code 2 in main module 99, submodule 1530; it shares the table with the other VeosCore
       // messages here, so codes must not collide.
-      ModuleName = "VeosCore";
-      MainModuleNumber = 99;
-      SubModuleNumber = 1530;
+      ModuleName = Constants.ModuleName;
+      MainModuleNumber = Constants.MainModuleNumber;
+      SubModuleNumber = Constants.SubModuleNumber;
       MessageCode = 2;
       DialogFormat = DialogFormat.LogView;
 

@@ -15,9 +15,9 @@ namespace torneTec.Veos.Libraries.VeosCore.Messages
       : base(Severity.Error)
     {
       // Code 4 in the VeosCore table (99/1530).
-      ModuleName = "VeosCore";
-      MainModuleNumber = 99;
-      SubModuleNumber = 1530;
+      ModuleName = Constants.ModuleName;
+      MainModuleNumber = Constants.MainModuleNumber;
+      SubModuleNumber = Constants.SubModuleNumber;
       MessageCode = 4;
       DialogFormat = DialogFormat.LogView;
 

@@ -16,9 +16,9 @@ namespace torneTec.Veos.Libraries.VeosCore.Messages
     {
       // Main module 99 and submodule 1530 select the .msgres table this message's text is looked
       // up in, and code 1 selects the entry, so the triple must stay unique.
-      ModuleName = "VeosCore";
-      MainModuleNumber = 99;
-      SubModuleNumber = 1530;
+      ModuleName = Constants.ModuleName;
+      MainModuleNumber = Constants.MainModuleNumber;
+      SubModuleNumber = Constants.SubModuleNumber;
       MessageCode = 1;
       DialogFormat = DialogFormat.LogView;
 

@@ -15,9 +15,9 @@ namespace torneTec.Veos.Libraries.VeosCore.Messages
       : base(Severity.Warning)
     {
       // Code 9 in the VeosCore table; the codes in this file run 9 to 11.
-      ModuleName = "VeosCore";
-      MainModuleNumber = 99;
-      SubModuleNumber = 1530;
+      ModuleName = Constants.ModuleName;
+      MainModuleNumber = Constants.MainModuleNumber;
+      SubModuleNumber = Constants.SubModuleNumber;
       MessageCode = 9;
       DialogFormat = DialogFormat.LogView;
 
@@ -38,9 +38,9 @@ namespace torneTec.Veos.Libraries.VeosCore.Messages
       : base(Severity.Warning)
     {
       // This message adds no parameters, so its resource text must not contain a %1 placeholder.
-      ModuleName = "VeosCore";
-      MainModuleNumber = 99;
-      SubModuleNumber = 1530;
+      ModuleName = Constants.ModuleName;
+      MainModuleNumber = Constants.MainModuleNumber;
+      SubModuleNumber = Constants.SubModuleNumber;
       MessageCode = 10;
       DialogFormat = DialogFormat.LogView;
     }
@@ -59,9 +59,9 @@ namespace torneTec.Veos.Libraries.VeosCore.Messages
       : base(Severity.Warning)
     {
       // Code 11 carries free text as %1 for warnings that have no dedicated code.
-      ModuleName = "VeosCore";
-      MainModuleNumber = 99;
-      SubModuleNumber = 1530;
+      ModuleName = Constants.ModuleName;
+      MainModuleNumber = Constants.MainModuleNumber;
+      SubModuleNumber = Constants.SubModuleNumber;
       MessageCode = 11;
       DialogFormat = DialogFormat.LogView;
 
