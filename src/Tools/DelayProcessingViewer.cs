@@ -270,15 +270,15 @@ namespace torneTec.Veos.Libraries.VeosCore.Tools
                     if (isTimerRunning && !value)
                     {
                         isTimerRunning = false;
-                        // An infinite due time (-1) stops the one-shot timer without disposing it,
-                        // so it can be restarted.
-                        timer.Change(-1, -1);
+                        // An infinite due time stops the one-shot timer without disposing it, so it
+                        // can be restarted.
+                        timer.Change(Timeout.Infinite, Timeout.Infinite);
                     }
                     else if (!isTimerRunning & value)
                     {
                         isTimerRunning = true;
-                        // A period of -1 makes the timer fire once per enable.
-                        timer.Change(timeInMilliSeconds, -1);
+                        // An infinite period makes the timer fire once per enable.
+                        timer.Change(timeInMilliSeconds, Timeout.Infinite);
                     }
                 }
             }
