@@ -138,7 +138,7 @@ namespace torneTec.Veos.Libraries.VeosCore.Logging
                 // Empty entries are still written with timestamp and severity, so they show up as
                 // visual separators rather than blank lines.
                 this.Info(string.Empty);
-                this.Info("Logging started.");
+                this.Info(Properties.Resources.LoggingStarted);
                 this.Info(string.Empty);
             }
         }
@@ -158,7 +158,7 @@ namespace torneTec.Veos.Libraries.VeosCore.Logging
                 // The closing banner is written before the writer is closed so that it lands in
                 // the file; if no file is open it only reaches the console.
                 this.Info(string.Empty);
-                this.Info("Logging stopped.");
+                this.Info(Properties.Resources.LoggingStopped);
                 this.InternalStop();
             }
         }
