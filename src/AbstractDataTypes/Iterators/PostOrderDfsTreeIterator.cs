@@ -37,7 +37,7 @@ namespace torneTec.Veos.Libraries.VeosCore.AbstractDataTypes.Iterators
             {
                 // The root is wrapped in a one-element list so that it is handled like any child
                 // collection.
-                var initialCollection = new System.Collections.Generic.List<IReadOnlyNode<T>> { Tree.Root };
+                var initialCollection = new List<IReadOnlyNode<T>> { Tree.Root };
                 history.Push(initialCollection.GetEnumerator());
             }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 
 namespace torneTec.Veos.Libraries.VeosCore.AbstractDataTypes.Predicates
@@ -13,7 +14,7 @@ namespace torneTec.Veos.Libraries.VeosCore.AbstractDataTypes.Predicates
         /// <typeparam name="T">The type of data assigned to the vertecies.</typeparam>
         /// <param name="vertices">The collection of vertex instances to be checked.</param>
         /// <returns>A predicate evaluating a tree instance.</returns>
-        public static Predicate<IReadOnlyTree<T>> ContainsAllVertices<T>(this System.Collections.Generic.IEnumerable<IVertex<T>> vertices)
+        public static Predicate<IReadOnlyTree<T>> ContainsAllVertices<T>(this IEnumerable<IVertex<T>> vertices)
         {
             return tree =>
             {
@@ -34,7 +35,7 @@ namespace torneTec.Veos.Libraries.VeosCore.AbstractDataTypes.Predicates
         /// <typeparam name="T">The type of data assigned to the vertecies.</typeparam>
         /// <param name="vertices">The collection of vertex instances to be checked.</param>
         /// <returns>A predicate evaluating a tree instance.</returns>
-        public static Predicate<IReadOnlyTree<T>> ContainsNoMoreVertices<T>(this System.Collections.Generic.IEnumerable<IVertex<T>> vertices)
+        public static Predicate<IReadOnlyTree<T>> ContainsNoMoreVertices<T>(this IEnumerable<IVertex<T>> vertices)
         {
             return tree =>
             {
@@ -54,7 +55,7 @@ namespace torneTec.Veos.Libraries.VeosCore.AbstractDataTypes.Predicates
         /// <typeparam name="T">The type of data assigned to the vertecies.</typeparam>
         /// <param name="vertices">The collection of vertex instances to be checked.</param>
         /// <returns>A predicate evaluating a tree instance.</returns>
-        public static Predicate<IReadOnlyTree<T>> IsEquivalentToVertexSet<T>(this System.Collections.Generic.IEnumerable<IVertex<T>> vertices)
+        public static Predicate<IReadOnlyTree<T>> IsEquivalentToVertexSet<T>(this IEnumerable<IVertex<T>> vertices)
         {
             // Materialised once, so both predicates check the same items and the input is
             // enumerated only here.

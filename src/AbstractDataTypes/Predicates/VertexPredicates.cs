@@ -42,7 +42,7 @@ namespace torneTec.Veos.Libraries.VeosCore.AbstractDataTypes.Predicates
         /// <returns>A predicate evaluating vertex instances.</returns>
         public static Predicate<IVertex<T>> VertexReachesAnyOtherVertex<T>(this IReadOnlyGraph<T> graph)
         {
-            System.Collections.Generic.IList<Predicate<IVertex<T>>> conditions = new System.Collections.Generic.List<Predicate<IVertex<T>>>();
+            IList<Predicate<IVertex<T>>> conditions = new List<Predicate<IVertex<T>>>();
             // The targets are collected when the predicate is built, so vertices added to the
             // graph later are not checked.
             foreach (IVertex<T> vertex in graph.Edges.Keys)
