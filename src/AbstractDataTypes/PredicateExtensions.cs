@@ -75,15 +75,14 @@ namespace torneTec.Veos.Libraries.VeosCore.AbstractDataTypes
             Predicate<T> condition,
             params Predicate<T>[] conditions)
         {
-            var predicateResults = conditions;
             // Folds left: Combine(f, a, b, c) becomes f(f(a, b), c). With an empty array the first
             // condition is returned unchanged.
-            if (predicateResults.Any())
+            if (conditions.Any())
             {
                 return Combine(
                     combination,
-                    combination(condition, predicateResults[0]),
-                    predicateResults.Skip(1).ToArray());
+                    combination(condition, conditions[0]),
+                    conditions.Skip(1).ToArray());
             }
 
             return condition;

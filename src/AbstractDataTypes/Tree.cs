@@ -29,7 +29,7 @@ namespace torneTec.Veos.Libraries.VeosCore.AbstractDataTypes
             get
             {
                 // Both views return the same mutable root instance.
-                return ((ITree<T>)this).Root;
+                return Root;
             }
         }
 

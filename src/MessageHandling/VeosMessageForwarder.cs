@@ -52,9 +52,8 @@ namespace torneTec.Veos.Libraries.VeosCore.MessageHandling
     /// <returns>Event arguments: result of the submission process</returns>
     public MessageSubmissionResult Submit(IVeosBaseMessage message)
     {
-      var result = MessageSubmissionResult.Empty;
       // The subscribers run before the message is attached to the current context.
-      result = SubmitMessageInternal(message, VeosMessageType.SubmitMessage);
+      var result = SubmitMessageInternal(message, VeosMessageType.SubmitMessage);
 
       lock (SyncRoot)
       {
