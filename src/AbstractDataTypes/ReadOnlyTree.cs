@@ -36,7 +36,7 @@ namespace torneTec.Veos.Libraries.VeosCore.AbstractDataTypes
         ///       This eliminates the possibility meddling with the tree using references of child nodes.
         /// </remarks>
         /// <param name="rootNode">The root node to be enclosed by this tree structure.</param>
-        /// <param name="comparer">The comparer instance to be used for comparing the dataECs.</param>
+        /// <param name="comparer">The comparer instance to be used for comparing the data.</param>
         /// <exception cref="ArgumentNullException">Thrown if the input is null.</exception>
         internal ReadOnlyTree(IReadOnlyNode<T> rootNode, IEqualityComparer<T> comparer = null)
         {

@@ -35,18 +35,18 @@ namespace torneTec.Veos.Libraries.VeosCore.FileSystem
         /// </param>
         protected FileSystemAccess(string name, IDirectoryAccess parent)
         {
-            var directoryName = name;
+            var objectPath = name;
 
             if (parent != null)
             {
                 // Path.Combine drops the parent when name is already rooted, so an absolute name
                 // overrides the parent.
-                directoryName = Path.Combine(parent.FullPath, directoryName);
+                objectPath = Path.Combine(parent.FullPath, objectPath);
             }
 
             // can't do it other way as the type of argument (FileInfo or DirectoryInfo)
             // is only known at runtime.
-            this.wrapper = (TFileSystemObject)Activator.CreateInstance(typeof(TFileSystemObject), directoryName);
+            this.wrapper = (TFileSystemObject)Activator.CreateInstance(typeof(TFileSystemObject), objectPath);
 
             // Without an explicit parent, the parent is taken from the resolved full path. It is
             // null only for a root.

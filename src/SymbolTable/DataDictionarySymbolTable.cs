@@ -57,15 +57,15 @@ namespace torneTec.Veos.Libraries.VeosCore.SymbolTable
             {
                 string codeObjName = name.InnerText;
 
-                XmlNode nameProperty = name.SelectSingleNode("../AddressProperty");
-                if (nameProperty == null)
+                XmlNode addressProperty = name.SelectSingleNode("../AddressProperty");
+                if (addressProperty == null)
                 {
                     VeosMessageForwarder.Default.Submit(new SymbolTableFormatMismatchMessage(symbolTableFile));
                     throw new SymbolTableImportFailedException(string.Format(Resources.CouldNotFindAddress, codeObjName));
                 }
 
                 // The 0x prefix is stripped in either case, so "0X10" parses as well.
-                string stringValue = nameProperty.InnerText.Replace("0x", string.Empty).Replace("0X", string.Empty);
+                string stringValue = addressProperty.InnerText.Replace("0x", string.Empty).Replace("0X", string.Empty);
                 // Addresses are parsed as 32-bit, so a value above FFFFFFFF fails the import even
                 // though the table stores ulong.
                 if (!uint.TryParse(stringValue, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint uintValue))

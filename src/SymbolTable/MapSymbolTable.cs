@@ -62,7 +62,7 @@ namespace torneTec.Veos.Libraries.VeosCore.SymbolTable
                 // Go on with parsing the address.
                 string stringValue = symbol.ChildNodes[1].InnerText.Replace("0x",string.Empty).Replace("0X", string.Empty);
                 // Unlike the data dictionary format, full 64-bit addresses are accepted.
-                if (!ulong.TryParse(stringValue, NumberStyles.HexNumber, CultureInfo.InvariantCulture ,out ulong uIntValue))
+                if (!ulong.TryParse(stringValue, NumberStyles.HexNumber, CultureInfo.InvariantCulture ,out ulong ulongValue))
                 {
                     VeosMessageForwarder.Default.Submit(new SymbolTableFormatMismatchMessage(symbolTableFile));
                     throw new SymbolTableImportFailedException(string.Format(Resources.WrongAddressFormat, name));
@@ -75,7 +75,7 @@ namespace torneTec.Veos.Libraries.VeosCore.SymbolTable
                     continue;
                 }
 
-                symbolTable.Add(name, uIntValue);
+                symbolTable.Add(name, ulongValue);
             }
 
             if (doubledSymbols.Count > 0)
@@ -96,11 +96,11 @@ namespace torneTec.Veos.Libraries.VeosCore.SymbolTable
         public override bool SaveSymbolTable(string symbolTableFile)
         {
             var document = new XmlDocument();
-            XmlDeclaration dec1 = document.CreateXmlDeclaration("1.0", "UTF-8", null);
+            XmlDeclaration declaration = document.CreateXmlDeclaration("1.0", "UTF-8", null);
             // The document is still empty, so root is null and InsertBefore just appends the
             // declaration as the first node.
             XmlElement root = document.DocumentElement;
-            document.InsertBefore(dec1, root);
+            document.InsertBefore(declaration, root);
 
             XmlElement node = document.CreateElement(string.Empty, "SymbolTable", string.Empty);
             document.AppendChild(node);
