@@ -7,7 +7,7 @@ namespace torneTec.Veos.Libraries.VeosCore.AbstractDataTypes
     /// </summary>
     public interface IReadOnlyNode<T> : IVertex<T>
     {
-        new IReadOnlyCollection<IReadOnlyNode<T>> ChildNodes { get; }
+        IReadOnlyCollection<IReadOnlyNode<T>> ChildNodes { get; }
 
         bool ContainsChildNode(T nodeData);
 
